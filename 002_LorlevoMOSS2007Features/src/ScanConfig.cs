@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.WebControls; 
-using Microsoft.SharePoint.WebPartPages; 
 
 namespace Lorlevo.MOSS2007.Features
 {
