@@ -61,8 +61,7 @@ namespace ScanInstaller
 				}
 				WriteToLog("WSSRoot " + sWSSRoot);
 
-				// The path is quoted because it may contain spaces.
-				string sStsAdm = "\"" + sWSSRoot + "bin\\stsadm.exe\"";
+				string sStsAdm = sWSSRoot + "bin\\stsadm.exe";
                 WriteToLog("StsAdd " + sStsAdm);
 
 				string sCurLoc = Assembly.GetExecutingAssembly().Location;
@@ -79,7 +78,7 @@ namespace ScanInstaller
 					string sArgs;
 
 					// add and deploy Scanner solution                    
-                    sArgs = "-o addsolution -filename \"" + sCurLoc + "LorlevoScanPackage.wsp";
+                    sArgs = "-o addsolution -filename \"" + sCurLoc + "LorlevoScanPackage.wsp\"";
                     // Each admin-tool call waits for exit, so add, deploy and job execution run
                     // strictly in order.
                     ExecuteCommand(sStsAdm, sArgs, true);

@@ -1,0 +1,2 @@
+// Sample of the server's page script for English sites.
+function GetLanguage() { return 1033; }
