@@ -19,6 +19,13 @@ namespace ScanTests
     {
         const string PageUrl = "http://localhost/sites/a/_layouts/ScanConfig.aspx";
 
+        // The application's paths, which Page reads from its configuration outside a host.
+        static ScanConfigTests()
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+        }
+
         public ScanConfigTests()
         {
             NewSiteCollection();
@@ -32,8 +39,6 @@ namespace ScanTests
         // Runs a request through the page; a query holding __VIEWSTATE makes it a postback.
         static ScanConfig OpenPage(string url = PageUrl, string query = "")
         {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             StringWriter html = new StringWriter();
             HttpContext.Current = new HttpContext(new HttpRequest("", url, query), new HttpResponse(html));
             Page page = new Page { EnableEventValidation = false };
