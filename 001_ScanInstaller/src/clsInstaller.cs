@@ -156,6 +156,12 @@ namespace ScanInstaller
                 WriteToLog("Changes not found");
                 return;
             }
+            else if (iEnd < iStart)
+            {
+                // Without the end marker the block's end is unknown, so the file is left as it is.
+                WriteToLog("End of changes not found");
+                return;
+            }
             else
             {
                 WriteToLog("Changes found");
@@ -164,8 +170,13 @@ namespace ScanInstaller
                 // left alone.
                 File.Copy(sInit, sInit + ".wbs", true);
                 WriteToLog("Back-up created");
-                // 6
-                sOrig = sOrig.Remove(iStart, (iEnd + 21) - iStart);
+                // 6 cuts the block with the "//" lines that WriteInitJS writes before and after it
+                string sHead = "//" + Environment.NewLine;
+                string sTail = "//LorlevoScanner End" + Environment.NewLine + sHead;
+                if (sOrig.Substring(0, iStart).EndsWith(sHead))
+                    iStart -= sHead.Length;
+                iEnd += sOrig.Substring(iEnd).StartsWith(sTail) ? sTail.Length : "//LorlevoScanner End".Length;
+                sOrig = sOrig.Remove(iStart, iEnd - iStart);
 
                 // 7
                 StreamWriter f = new StreamWriter(sInit, false);

@@ -711,7 +711,9 @@ namespace Lorlevo.MOSS2007.Features
     /// </summary>
     private SPList CreateList()
     {
-              SPSite site = SPContext.Current.Site;
+              // The site is opened anew by its ID, since only objects made inside the elevated
+              // delegate run with its rights; the context's objects stay bound to the user.
+              SPSite site = new SPSite(SPContext.Current.Site.ID);
 
               // Unsafe updates are switched on so that the writes below can run during a GET
               // request, which has no form digest.

@@ -42,10 +42,23 @@ namespace Microsoft.SharePoint
 
     public class SPSite
     {
+        private static readonly Dictionary<Guid, SPSite> sites = new Dictionary<Guid, SPSite>();
+
         internal SPSite(string url)
         {
+            ID = Guid.NewGuid();
             RootWeb = new SPWeb(url);
+            sites[ID] = this;
         }
+
+        // Opens the site collection with this ID again: new objects over the same lists.
+        public SPSite(Guid id)
+        {
+            ID = id;
+            RootWeb = new SPWeb(sites[id].RootWeb.Url, sites[id].RootWeb.Lists);
+        }
+
+        public Guid ID { get; private set; }
 
         public SPWeb RootWeb { get; private set; }
 
@@ -54,10 +67,10 @@ namespace Microsoft.SharePoint
 
     public class SPWeb
     {
-        internal SPWeb(string url)
+        internal SPWeb(string url, SPListCollection lists = null)
         {
             Url = url;
-            Lists = new SPListCollection();
+            Lists = lists ?? new SPListCollection();
         }
 
         public string Url { get; private set; }
