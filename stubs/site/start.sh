@@ -9,9 +9,9 @@ PORT=${PORT:-8080}
 FASTCGI_PORT=${FASTCGI_PORT:-9009}
 SITE_DIR=${SITE_DIR:-/tmp/lorlevo-site}
 
-dotnet build "$root/002_LorlevoMOSS2007Features" -o "$SITE_DIR/bin"
+dotnet build "$root/Lorlevo.MOSS2007.Features" -o "$SITE_DIR/bin"
 mkdir -p "$SITE_DIR/_layouts"
-cp "$root/002_LorlevoMOSS2007Features/LAYOUTS/ScanConfig.aspx" "$here/settings.aspx" "$SITE_DIR/_layouts/"
+cp "$root/Lorlevo.MOSS2007.Features/LAYOUTS/ScanConfig.aspx" "$here/settings.aspx" "$SITE_DIR/_layouts/"
 cat > "$SITE_DIR.nginx.conf" <<CONF
 daemon off; pid $SITE_DIR.nginx.pid; error_log $SITE_DIR.nginx-error.log;
 events {}

@@ -7,7 +7,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 root=$(cd "$here/../.." && pwd)
 WSS_DIR=${WSS_DIR:-/tmp/lorlevo-wss}
 
-dotnet build "$root/001_ScanInstaller" -nologo -v q || exit 1
+dotnet build "$root/ScanInstaller" -nologo -v q || exit 1
 if [ ! -d "$WSS_DIR" ]; then
   mkdir -p "$WSS_DIR" && cp -r "$here/bin" "$here/template" "$WSS_DIR/"
 fi
@@ -15,7 +15,7 @@ key="$WSS_DIR/registry/LocalMachine/software/microsoft/shared tools/web server e
 mkdir -p "$key"
 printf '<values>\n<value name="Location"\ntype="string">%s</value>\n</values>\n' "$WSS_DIR" > "$key/values.xml"
 
-cd "$root/001_ScanInstaller/bin/Debug/net48" && mkdir -p c:
+cd "$root/ScanInstaller/bin/Debug/net48" && mkdir -p c:
 MONO_REGISTRY_PATH="$WSS_DIR/registry" MONO_IOMAP=all mono ScanInstaller.exe "$@"
 status=$?
 echo "--- log: $PWD/c:/LorlevoScanInstaller.log"

@@ -12,7 +12,7 @@ namespace ScanTests
     public class ScanInstallerTests : IDisposable
     {
         static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
-        static readonly string ProgramDir = Path.Combine(Root, "001_ScanInstaller/bin/Debug/net48");
+        static readonly string ProgramDir = Path.Combine(Root, "ScanInstaller/bin/Debug/net48");
         readonly string wss = Path.Combine(Path.GetTempPath(), "wss-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
