@@ -43,10 +43,8 @@ namespace ScanInstaller
 
 			try
 			{
-				// 1
 				SetArguments();
 				
-				// 2            
                 string sWSSRoot;
 				try
 				{
@@ -72,7 +70,6 @@ namespace ScanInstaller
                 string sLayouts = sWSSRoot + "template\\layouts\\";
 				WriteToLog("Layouts " + sLayouts);
 
-				// 3
 				if (this.sAction == "INSTALL")
 				{					
 					string sArgs;
@@ -117,7 +114,7 @@ namespace ScanInstaller
                     ExecuteCommand(sStsAdm, sArgs, true);
 				}
 
-                // 3.1 find all init.js
+                // find all init.js
                 string[] allFolders = Directory.GetDirectories(sLayouts);
                 // Only direct subfolders of layouts, one per site language, are searched for
                 // init.js.
@@ -170,7 +167,7 @@ namespace ScanInstaller
                 // left alone.
                 File.Copy(sInit, sInit + ".wbs", true);
                 WriteToLog("Back-up created");
-                // 6 cuts the block with the "//" lines that WriteInitJS writes before and after it
+                // cuts the block with the "//" lines that WriteInitJS writes before and after it
                 string sHead = "//" + Environment.NewLine;
                 string sTail = "//LorlevoScanner End" + Environment.NewLine + sHead;
                 if (sOrig.Substring(0, iStart).EndsWith(sHead))
@@ -178,7 +175,6 @@ namespace ScanInstaller
                 iEnd += sOrig.Substring(iEnd).StartsWith(sTail) ? sTail.Length : "//LorlevoScanner End".Length;
                 sOrig = sOrig.Remove(iStart, iEnd - iStart);
 
-                // 7
                 StreamWriter f = new StreamWriter(sInit, false);
                 f.Write(sOrig);
                 f.Flush();
@@ -190,7 +186,7 @@ namespace ScanInstaller
 		void WriteInitJS(string sInit)
 		{
             WriteToLog("WriteInitJS Start " + sInit);
-			// 3.1 check if modify already applied
+			// check if modify already applied
 			StreamReader sr = new StreamReader(sInit);
 			string sOrig = sr.ReadToEnd();
 			sr.Close();
@@ -203,16 +199,14 @@ namespace ScanInstaller
 			}
 			sOrig = null;
 
-			// 3.2 add code
+			// add code
 			WriteToLog("Modifying");
 			
-            // 4
 			WriteToLog("Creating back-up");
 			// The backup is overwritten on each patch.
 			File.Copy(sInit, sInit + ".original", true);
 			WriteToLog("Back-up created");
             
-            // 5
 			StreamWriter f = new StreamWriter(sInit, true);
 			try
 			{
