@@ -39,7 +39,7 @@ namespace Lorlevo.MOSS2007.Features
           private TextBox fAutoRes;
           private CheckBox cbAutoName;
           private DropDownList comboLanguage;
-          private DropDownList cbFormat;
+          private DropDownList comboFormat;
           private CheckBox cbMultipage;
           private CheckBox cbOverwrite; 
           private CheckBox cbProperties;
@@ -89,16 +89,16 @@ namespace Lorlevo.MOSS2007.Features
               cbBlackWhite = new CheckBox();
               cbBlackWhite.ID = "fldBlackWhite";
 
-              cbFormat = new DropDownList();
-              cbFormat.ID = "fldFormat";
+              comboFormat = new DropDownList();
+              comboFormat.ID = "fldFormat";
               // The item text doubles as the value, so FORMAT is stored as one of these exact
               // strings.
-              cbFormat.Items.Add("TIFF");
-              cbFormat.Items.Add("PDF");
-              cbFormat.Items.Add("JPEG");
-              cbFormat.Items.Add("GIF");
-              cbFormat.Items.Add("PNG");
-              cbFormat.Items.Add("BMP");
+              comboFormat.Items.Add("TIFF");
+              comboFormat.Items.Add("PDF");
+              comboFormat.Items.Add("JPEG");
+              comboFormat.Items.Add("GIF");
+              comboFormat.Items.Add("PNG");
+              comboFormat.Items.Add("BMP");
 
               // This list is not placed on the form, and its value is never saved.
               comboLanguage = new DropDownList();
@@ -168,7 +168,7 @@ namespace Lorlevo.MOSS2007.Features
                       }
                       else if (item.Title == "FORMAT")
                       {
-                          item["Value"] = cbFormat.SelectedValue;
+                          item["Value"] = comboFormat.SelectedValue;
                           item.Update();
                           bFormat = true;
                       }
@@ -259,7 +259,7 @@ namespace Lorlevo.MOSS2007.Features
                   {
                       SPListItem item = list.Items.Add();
                       item["Title"] = "FORMAT";
-                      item["Value"] = cbFormat.SelectedValue;
+                      item["Value"] = comboFormat.SelectedValue;
                       item.Update();
                   }
 
@@ -477,14 +477,14 @@ namespace Lorlevo.MOSS2007.Features
               tcCell.CssClass = "ms-formlabel";
               tcCell2.CssClass = "ms-formbody";
 
-              tcCell2.Controls.Add(cbFormat);
+              tcCell2.Controls.Add(comboFormat);
 
               // With no FORMAT entry the drop-down falls back to PDF, the same default that
               // CreateList writes.
               if (htConfig.Contains("FORMAT"))
-                  cbFormat.SelectedValue = htConfig["FORMAT"].ToString();
+                  comboFormat.SelectedValue = htConfig["FORMAT"].ToString();
               else
-                  cbFormat.SelectedValue = "PDF";
+                  comboFormat.SelectedValue = "PDF";
 
               //-----------------
 
