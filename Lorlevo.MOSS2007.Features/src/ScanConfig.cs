@@ -32,7 +32,7 @@ namespace Lorlevo.MOSS2007.Features
           Table buttonsTable = new System.Web.UI.WebControls.Table();
 
           /// <summary>
-          /// This field is declared but not added to the control tree in the code shown.
+          /// This field is declared but never added to the control tree.
           /// </summary>
           private HtmlInputHidden tbAction = new HtmlInputHidden();
 
@@ -340,7 +340,7 @@ namespace Lorlevo.MOSS2007.Features
                   Label wError = new Label();
                   wError.Text = ex.Message;
                   wError.CssClass = "ms-formvalidation";
-                  this.Controls.Add((Control)wError);
+                  this.Controls.Add(wError);
               }
           }
 
@@ -722,15 +722,12 @@ namespace Lorlevo.MOSS2007.Features
               SPWeb web = site.RootWeb;
               web.AllowUnsafeUpdates = true;
 
-              SPListCollection lists = web.Lists;
-
-              SPList list = null;
-              Guid guid = lists.Add(sConfigName, "Lorlevo Scanner Plug-in Settings", SPListTemplateType.GenericList);
+              Guid guid = web.Lists.Add(sConfigName, "Lorlevo Scanner Plug-in Settings", SPListTemplateType.GenericList);
 
               
               // The list is fetched again by GUID so that later changes go to a list object bound
               // to the newly added list.
-              list = web.Lists[guid];
+              SPList list = web.Lists[guid];
               list.OnQuickLaunch = false;
               list.Update();
 
@@ -742,11 +739,9 @@ namespace Lorlevo.MOSS2007.Features
               // column.
               list = web.Lists[guid];
               SPView view = list.DefaultView;
-              SPViewFieldCollection fields = view.ViewFields;
-              
               // Adding the column to the default view makes values visible when the list is opened
               // directly.
-              fields.Add("Value");
+              view.ViewFields.Add("Value");
               view.Update();
 
               SPListItem item = list.Items.Add();
